@@ -269,9 +269,7 @@ public class car_control : MonoBehaviour
 							breake = 0;
 						}
 						
-						// GetTouch takes an index but is given a finger id; it matches only while
-						// that id equals the touch's index.
-						if(Input.GetTouch(fing).phase == TouchPhase.Ended  || Input.GetTouch(fing).phase == TouchPhase.Canceled)
+						if(Input.touches[i].phase == TouchPhase.Ended  || Input.touches[i].phase == TouchPhase.Canceled)
 						{
 							dust.emit = false;
 
@@ -464,10 +462,10 @@ public class car_control : MonoBehaviour
 			hitclip = big_hits[Random.Range(0, big_hits.Length)];
 			StartCoroutine("PlayAudioHit");
 		}
-		// rel_damage is set after the coroutine starts, and the coroutine adds it before its first
-		// yield, so this adds the previous hit's value; e.g. 48 speed gives 12.
-		StartCoroutine("RelDemage");
+		// The coroutine adds rel_damage before its first yield, so it is set first; e.g. 48 speed
+		// gives 12.
 		rel_damage = (int)(col.relativeVelocity.magnitude / 4);
+		StartCoroutine("RelDemage");
 
 		}
 	}

@@ -50,3 +50,131 @@ public class MenuTests
 
     static float Tenths(float seconds) => (float)System.Math.Round(seconds, 1);
 }
+
+public class MenuChoiceTests
+{
+    static readonly string[] Kept = { "spoiler", "fari_zad", "fari_pered", "wheel_black", "engine", "kreslo", "osnova", "rehotka", "car_windows" };
+
+    [Fact]
+    public void M3_the_system_language_picks_menu_level_and_hint_texts()
+    {
+        Play.Title(SystemLanguage.German);
+        Assert.Equal("Spielen", Play.Text("menu/play_button/text"));
+        Assert.StartsWith("Bleiben Sie über Updates", Play.Text("menu/updates/text"));
+        Play.Level("1", SystemLanguage.German);
+        Assert.Equal(new[] { "Wiederholung", "Hauptmenüsl", "Weiter" },
+            new[] { "replay", "menu", "continue" }.Select(b => Play.Text("GUI/menu_win/menu_win_" + b + "/text")));
+        Assert.StartsWith("Klicken Sie zur", Play.Text("hint/left"));
+        Host.Trigger("finish");
+        Assert.StartsWith("Zeit : ", Play.Text("GUI/menu_win/menu_win_time/text"));
+        Play.Level("1", SystemLanguage.Japanese);
+        Assert.Equal("Replay", Play.Text("GUI/menu_win/menu_win_replay/text"));
+        Assert.StartsWith("Tap the right side", Play.Text("hint/left"));
+    }
+
+    [Fact]
+    public void M4_colour_buttons_repaint_the_menu_car_but_the_kept_materials_and_the_level_car_takes_it()
+    {
+        Play.Level("1");
+        Assert.Equal(Color.red, Find<Renderer>("carOrigin/MeshCar/kuzov").material.color);
+        Play.Title();
+        Tap("menu/color_button_red");
+        Tap("menu/color_button_green");
+        Assert.Equal(new[] { 0, 0.5f, 0 }, new[] { "ColorR", "ColorG", "ColorB" }.Select(PlayerPrefs.GetFloat));
+        foreach (Renderer r in Find("carOrigin").GetComponentsInChildren<Renderer>())
+            Assert.Equal(Kept.Contains(r.sharedMaterial.name) ? new Color(1, 1, 1) : new Color(0, 0.5f, 0), r.material.color);
+        Application.LoadLevel("1");
+        Run(FrameTime);
+        Color paint = Find<Renderer>("carOrigin/MeshCar/kuzov").material.color;
+        Assert.Equal((0, 0.5f, 0), (paint.r, paint.g, paint.b));
+    }
+
+    [Fact]
+    public void M5_the_first_tap_at_the_bottom_right_shows_the_rocks_once()
+    {
+        Play.Title();
+        var menu = Find("menu").GetComponent<mainmenu>();
+        Touch(700, 50);
+        Assert.True(menu.rocks.activeSelf);
+        menu.rocks.SetActive(false);
+        Touch(700, 50);
+        Assert.False(menu.rocks.activeSelf);
+        Assert.Single(Find<AudioSource>("menu").played, menu.rocks_sound);
+    }
+
+    static GUITexture[] Buttons(string list, int count) =>
+        Enumerable.Range(1, count).Select(i => Find<GUITexture>("menu/" + list + "/" + i)).ToArray();
+
+    static bool[] Open(GUITexture[] buttons) => buttons.Select(b => b.transform.Find("num").gameObject.activeSelf).ToArray();
+
+    [Fact]
+    public void M6_the_bridge_list_opens_level_i_plus_1_when_level_i_is_done()
+    {
+        Play.Title();
+        PlayerPrefs.SetInt("level1", 1);
+        GUITexture[] levels = Buttons("levels", 14);
+        Tap("menu/play_button");
+        Tap("menu/episodes/episod_bridge");
+        Assert.True(Play.Shown("menu/levels"));
+        Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 12)), Open(levels));
+        Assert.True(levels[2].transform.Find("lock").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void M7_the_locked_city_asks_billing_and_stays_locked_then_opens_with_its_own_keys()
+    {
+        Play.Title();
+        Tap("menu/play_button");
+        Tap("menu/episodes/episod_city");
+        Assert.Contains("Main Menu offer: offer bay premium", Find<Analytics>("analytics").events);
+        Assert.True(Play.Shown("menu/episodes/episod_city/lock"));
+        Assert.False(Play.Shown("menu/levels_city"));
+        PlayerPrefs.SetInt("City", 1);
+        PlayerPrefs.SetInt("level_city101", 1);
+        Application.LoadLevel("menu");
+        Run(2.5f);
+        GUITexture[] levels = Buttons("levels_city", 12);
+        Tap("menu/updates/ok");
+        Tap("menu/play_button");
+        Tap("menu/episodes/episod_city");
+        Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 10)), Open(levels));
+        Tap(levels[1]);
+        Run(2);
+        Assert.Equal("102", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void M8_a_purchase_saves_tuning_ads_and_city_and_fits_the_kit_while_unpaid_changes_nothing()
+    {
+        Play.Title();
+        Tap("menu/play_button");
+        GameObject menu = Find("menu");
+        menu.SendMessage("BilingResult", false);
+        Assert.False(PlayerPrefs.HasKey("City"));
+        Assert.True(Play.Shown("menu/episodes/episod_city/lock"));
+        menu.SendMessage("BilingResult", true);
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { "Tuning", "ADS", "City" }.Select(PlayerPrefs.GetInt));
+        Assert.False(Play.Shown("menu/episodes/episod_city/lock"));
+        Assert.True(Play.Shown("carOrigin/MeshCar/roof_tuning"));
+        Assert.False(Play.Shown("carOrigin/MeshCar/roof"));
+        Tap("menu/episodes/episod_city");
+        Assert.True(Play.Shown("menu/levels_city"));
+    }
+
+    [Fact]
+    public void M9_an_open_level_fades_out_and_loads_and_a_locked_one_does_nothing()
+    {
+        Play.Title();
+        GUITexture[] levels = Buttons("levels", 14);
+        Tap("menu/play_button");
+        Tap("menu/episodes/episod_bridge");
+        Tap(levels[1]);
+        Run(2);
+        Assert.Equal("menu", Application.loadedLevelName);
+        Tap(levels[0]);
+        Run(1);
+        Assert.InRange(Find<GUITexture>("menu/black_splash").color.a, 0.5f, 0.9f);
+        Run(1);
+        Assert.Equal("1", Application.loadedLevelName);
+    }
+}

@@ -26,6 +26,7 @@ public static class Scenes
     {
         var g = new GameObject(name) { tag = tag };
         g.transform.parent = parent;
+        g.transform.localPosition = new Vector3();
         g.SetActive(active);
         return g;
     }

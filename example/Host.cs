@@ -48,6 +48,10 @@ public static class Host
 
     public static T Find<T>(string path) where T : Component => Find(path).GetComponent<T>();
 
+    public static bool Shown(string path) => Find(path).activeInHierarchy;
+
+    public static string Text(string path) => Find<GUIText>(path).text;
+
     /// <summary>The host reports a hit on the car's part, at that speed.</summary>
     public static void Crash(string part, float speed)
     {

@@ -8,19 +8,15 @@ static class Program
 {
     static void Say(string line) => Console.WriteLine("> " + line.Replace(Environment.NewLine, " "));
 
-    static string Text(string path) => Host.Find<GUIText>(path).text;
-
-    static bool Shown(string path) => Host.Find(path).activeInHierarchy;
-
     /// <summary>From the updates notice: OK, Play, bridge; prints the list and gives the level buttons.</summary>
     static GUITexture[] OpenBridge()
     {
         GUITexture[] levels = Enumerable.Range(1, 14).Select(i => Host.Find<GUITexture>("menu/levels/" + i)).ToArray();
         Host.Tap("menu/play_button");
         Host.Run(1);
-        Say("Play: episodes " + (Shown("menu/episodes") ? "shown" : "hidden"));
+        Say("Play: episodes " + (Host.Shown("menu/episodes") ? "shown" : "hidden"));
         Host.Tap("menu/episodes/episod_city");
-        Say("city episode: lock " + (Shown("menu/episodes/episod_city/lock") ? "still shown" : "gone") + ", city levels " + (Shown("menu/levels_city") ? "shown" : "hidden"));
+        Say("city episode: lock " + (Host.Shown("menu/episodes/episod_city/lock") ? "still shown" : "gone") + ", city levels " + (Host.Shown("menu/levels_city") ? "shown" : "hidden"));
         Host.Tap("menu/episodes/episod_bridge");
         Say("bridge levels: " + string.Join(", ", levels.Select((l, i) => (i + 1) + (l.transform.Find("num").gameObject.activeSelf ? " open" : " locked"))));
         return levels;
@@ -32,12 +28,12 @@ static class Program
         Host.Run(0.3f);
         Say("boot: scene " + Application.loadedLevelName);
         Host.Run(2);
-        Say("updates notice: " + Text("menu/updates/text"));
+        Say("updates notice: " + Host.Text("menu/updates/text"));
         Host.Tap("menu/color_button_blue");
         Color paint = Host.Find<Renderer>("carOrigin/MeshCar/kuzov").material.color;
         Say($"tap on blue before OK: car still ({paint.r}, {paint.g}, {paint.b})");
         Host.Tap("menu/updates/ok");
-        Say("OK: updates notice " + (Shown("menu/updates") ? "shown" : "closed"));
+        Say("OK: updates notice " + (Host.Shown("menu/updates") ? "shown" : "closed"));
         Host.Tap("menu/color_button_blue");
         paint = Host.Find<Renderer>("carOrigin/MeshCar/kuzov").material.color;
         Say($"blue: car painted ({paint.r}, {paint.g}, {paint.b}), saved ColorB {PlayerPrefs.GetFloat("ColorB")}");
@@ -53,7 +49,7 @@ static class Program
         Say($"fade in: black splash alpha {Host.Find<GUITexture>("GUI/black_splash").color.a:F2}");
         Host.Trigger("start");
         Host.Run(1);
-        Say("start line: timer " + Text("GUI/timer/text"));
+        Say("start line: timer " + Host.Text("GUI/timer/text"));
         var wheel = Host.Find<WheelCollider>("carOrigin/wheel1");
         Host.Touch(600, 240);
         Host.Find<Rigidbody>("carOrigin").velocity = new Vector3(25, 0, 0);
@@ -65,7 +61,7 @@ static class Program
         Host.Touch(600, 240, TouchPhase.Ended);
         Say($"touch lifted: torque {wheel.motorTorque}, brake {wheel.brakeTorque}");
         Host.Trigger("finish");
-        Say($"finish: {Text("GUI/menu_win/menu_win_time/text")} | {Text("GUI/menu_win/menu_win_demage/text")} | {Text("GUI/menu_win/menu_win_topspeed/text")}");
+        Say($"finish: {Host.Text("GUI/menu_win/menu_win_time/text")} | {Host.Text("GUI/menu_win/menu_win_demage/text")} | {Host.Text("GUI/menu_win/menu_win_topspeed/text")}");
         Host.Tap("GUI/menu_win/menu_win_menu");
         Host.Run(2);
         Host.Run(0.3f);

@@ -26,10 +26,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public override bool Equals(object o) => o is Object other ? this == other : o is null && IsNull(this);
-
-        public override int GetHashCode() => base.GetHashCode();
-
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static void Destroy(Object obj) => ((GameObject)obj).Destroy();

@@ -71,9 +71,6 @@ namespace UnityEngine
 
         public static int touchCount => touches.Length;
 
-        /// <summary>By index; out of range throws, as the device would.</summary>
-        public static Touch GetTouch(int index) => touches[index];
-
         public static bool GetMouseButtonDown(int button) => down[button];
 
         public static bool GetMouseButtonUp(int button) => up[button];

@@ -91,7 +91,7 @@ public class CarTests
         Crash("kuzov", 34);
         Assert.Equal(13, car.damage);
         Assert.Equal(new[] { "small_hit" }, hits.played.Select(c => c.name[..9]));
-        Assert.True(Play.Shown("carOrigin/MeshCar/glass"));
+        Assert.True(Shown("carOrigin/MeshCar/glass"));
         Run(0.5f);
         Crash("kuzov", 36);
         Assert.Equal("big_hit", hits.played.Last().name);
@@ -108,13 +108,13 @@ public class CarTests
     public void C5_saved_tuning_shows_the_kit_and_hides_the_stock_parts()
     {
         Play.Level("1");
-        Assert.False(Play.Shown("carOrigin/MeshCar/roof_tuning"));
-        Assert.True(Play.Shown("carOrigin/MeshCar/roof"));
+        Assert.False(Shown("carOrigin/MeshCar/roof_tuning"));
+        Assert.True(Shown("carOrigin/MeshCar/roof"));
         PlayerPrefs.SetInt("Tuning", 1);
         Application.LoadLevel("1");
         Run(FrameTime);
-        Assert.All(new[] { "obves_pered", "obves_left", "obves_right", "roof_tuning", "zad_obves", "bogaj/spoiler" }, p => Assert.True(Play.Shown("carOrigin/MeshCar/" + p)));
-        Assert.All(new[] { "roof", "kapot", "bamper_pered", "bamper_zad" }, p => Assert.False(Play.Shown("carOrigin/MeshCar/" + p)));
+        Assert.All(new[] { "obves_pered", "obves_left", "obves_right", "roof_tuning", "zad_obves", "bogaj/spoiler" }, p => Assert.True(Shown("carOrigin/MeshCar/" + p)));
+        Assert.All(new[] { "roof", "kapot", "bamper_pered", "bamper_zad" }, p => Assert.False(Shown("carOrigin/MeshCar/" + p)));
         Assert.Single(Find("carOrigin/MeshCar").GetComponentsInChildren<Collider>(), c => c.name == "kapot");
     }
 

@@ -23,10 +23,10 @@ public class LevelTests
     {
         Play.Level("1");
         Find("start").SendMessage("OnTriggerEnter", Stone());
-        Assert.False(Play.Shown("GUI/timer"));
+        Assert.False(Shown("GUI/timer"));
         Trigger("start");
         Run(1.5f);
-        Assert.Equal("1.30", Play.Text("GUI/timer/text"));
+        Assert.Equal("1.30", Text("GUI/timer/text"));
     }
 
     [Fact]
@@ -39,9 +39,9 @@ public class LevelTests
         Find<Rigidbody>("carOrigin").velocity = new Vector3(20, 0, 0);
         Run(0.5f);
         Trigger("finish");
-        Assert.True(Play.Shown("GUI/menu_win"));
+        Assert.True(Shown("GUI/menu_win"));
         Assert.Equal(new[] { "Level Time : 1.30", "Damage : 12%", "Top Speed : 20KM/H" },
-            new[] { "time", "demage", "topspeed" }.Select(t => Play.Text("GUI/menu_win/menu_win_" + t + "/text")));
+            new[] { "time", "demage", "topspeed" }.Select(t => Text("GUI/menu_win/menu_win_" + t + "/text")));
         Assert.False(Find<car_control>("carOrigin").can_controll);
         Vector3 camera = Find("MainCamera").transform.position;
         Find("carOrigin").transform.position = new Vector3(50, 1, 5);
@@ -74,7 +74,7 @@ public class LevelTests
         Assert.Equal("menu", WinThenTap("14", "continue"));
         Assert.Equal("menu", WinThenTap("112", "replay"));
         Assert.Equal("5", WinThenTap("5", "replay"));
-        Assert.False(Play.Shown("GUI/menu_win"));
+        Assert.False(Shown("GUI/menu_win"));
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class LevelTests
         Vector3 camera = Find("MainCamera").transform.position, car = Find("carOrigin/MeshCar/kuzov").transform.position;
         Trigger("water");
         Run(FrameTime);
-        Assert.True(Play.Shown("GUI/menu_dead"));
+        Assert.True(Shown("GUI/menu_dead"));
         Assert.Equal(car, Find("water_splash(Clone)").transform.position);
         Assert.False(Find<car_control>("carOrigin").can_controll);
         Assert.False(Find<AudioSource>("carOrigin/engine").isPlaying);
@@ -99,8 +99,8 @@ public class LevelTests
         Play.Level("1");
         Trigger("finish");
         Trigger("water");
-        Assert.False(Play.Shown("GUI/menu_dead"));
-        Assert.True(Play.Shown("GUI/menu_win"));
+        Assert.False(Shown("GUI/menu_dead"));
+        Assert.True(Shown("GUI/menu_win"));
     }
 
     [Fact]
@@ -109,23 +109,23 @@ public class LevelTests
         Play.Level("1");
         Find("carOrigin").SendMessage("OnCollisionStay");
         Run(2.9f);
-        Assert.False(Play.Shown("GUI/replay_button"));
+        Assert.False(Shown("GUI/replay_button"));
         Run(0.2f);
-        Assert.True(Play.Shown("GUI/replay_button"));
-        Assert.True(Play.Shown("MainCamera/jam"));
+        Assert.True(Shown("GUI/replay_button"));
+        Assert.True(Shown("MainCamera/jam"));
         Run(3.1f);
-        Assert.False(Play.Shown("GUI/menu_dead"));
+        Assert.False(Shown("GUI/menu_dead"));
         Run(0.2f);
-        Assert.True(Play.Shown("GUI/menu_dead"));
+        Assert.True(Shown("GUI/menu_dead"));
         Tap("GUI/replay_button");
-        Assert.False(Play.Shown("GUI/menu_dead"));
+        Assert.False(Shown("GUI/menu_dead"));
         Assert.Equal("1", Application.loadedLevelName);
 
         Find("carOrigin").SendMessage("OnCollisionStay");
         Run(2);
         Find("carOrigin").SendMessage("OnCollisionExit");
         Run(4);
-        Assert.False(Play.Shown("GUI/replay_button"));
+        Assert.False(Shown("GUI/replay_button"));
     }
 
     [Fact]
@@ -133,8 +133,8 @@ public class LevelTests
     {
         Play.Level("1");
         Find("hint").SendMessage("OnTriggerExit", Stone());
-        Assert.True(Play.Shown("hint"));
+        Assert.True(Shown("hint"));
         Trigger("hint", "OnTriggerExit");
-        Assert.False(Play.Shown("hint"));
+        Assert.False(Shown("hint"));
     }
 }

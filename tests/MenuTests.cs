@@ -59,17 +59,17 @@ public class MenuChoiceTests
     public void M3_the_system_language_picks_menu_level_and_hint_texts()
     {
         Play.Title(SystemLanguage.German);
-        Assert.Equal("Spielen", Play.Text("menu/play_button/text"));
-        Assert.StartsWith("Bleiben Sie über Updates", Play.Text("menu/updates/text"));
+        Assert.Equal("Spielen", Text("menu/play_button/text"));
+        Assert.StartsWith("Bleiben Sie über Updates", Text("menu/updates/text"));
         Play.Level("1", SystemLanguage.German);
         Assert.Equal(new[] { "Wiederholung", "Hauptmenüsl", "Weiter" },
-            new[] { "replay", "menu", "continue" }.Select(b => Play.Text("GUI/menu_win/menu_win_" + b + "/text")));
-        Assert.StartsWith("Klicken Sie zur", Play.Text("hint/left"));
+            new[] { "replay", "menu", "continue" }.Select(b => Text("GUI/menu_win/menu_win_" + b + "/text")));
+        Assert.StartsWith("Klicken Sie zur", Text("hint/left"));
         Host.Trigger("finish");
-        Assert.StartsWith("Zeit : ", Play.Text("GUI/menu_win/menu_win_time/text"));
+        Assert.StartsWith("Zeit : ", Text("GUI/menu_win/menu_win_time/text"));
         Play.Level("1", SystemLanguage.Japanese);
-        Assert.Equal("Replay", Play.Text("GUI/menu_win/menu_win_replay/text"));
-        Assert.StartsWith("Tap the right side", Play.Text("hint/left"));
+        Assert.Equal("Replay", Text("GUI/menu_win/menu_win_replay/text"));
+        Assert.StartsWith("Tap the right side", Text("hint/left"));
     }
 
     [Fact]
@@ -115,7 +115,7 @@ public class MenuChoiceTests
         GUITexture[] levels = Buttons("levels", 14);
         Tap("menu/play_button");
         Tap("menu/episodes/episod_bridge");
-        Assert.True(Play.Shown("menu/levels"));
+        Assert.True(Shown("menu/levels"));
         Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 12)), Open(levels));
         Assert.True(levels[2].transform.Find("lock").gameObject.activeSelf);
     }
@@ -127,8 +127,8 @@ public class MenuChoiceTests
         Tap("menu/play_button");
         Tap("menu/episodes/episod_city");
         Assert.Contains("Main Menu offer: offer bay premium", Find<Analytics>("analytics").events);
-        Assert.True(Play.Shown("menu/episodes/episod_city/lock"));
-        Assert.False(Play.Shown("menu/levels_city"));
+        Assert.True(Shown("menu/episodes/episod_city/lock"));
+        Assert.False(Shown("menu/levels_city"));
         PlayerPrefs.SetInt("City", 1);
         PlayerPrefs.SetInt("level_city101", 1);
         Application.LoadLevel("menu");
@@ -151,14 +151,14 @@ public class MenuChoiceTests
         GameObject menu = Find("menu");
         menu.SendMessage("BilingResult", false);
         Assert.False(PlayerPrefs.HasKey("City"));
-        Assert.True(Play.Shown("menu/episodes/episod_city/lock"));
+        Assert.True(Shown("menu/episodes/episod_city/lock"));
         menu.SendMessage("BilingResult", true);
         Assert.Equal(new[] { 1, 1, 1 }, new[] { "Tuning", "ADS", "City" }.Select(PlayerPrefs.GetInt));
-        Assert.False(Play.Shown("menu/episodes/episod_city/lock"));
-        Assert.True(Play.Shown("carOrigin/MeshCar/roof_tuning"));
-        Assert.False(Play.Shown("carOrigin/MeshCar/roof"));
+        Assert.False(Shown("menu/episodes/episod_city/lock"));
+        Assert.True(Shown("carOrigin/MeshCar/roof_tuning"));
+        Assert.False(Shown("carOrigin/MeshCar/roof"));
         Tap("menu/episodes/episod_city");
-        Assert.True(Play.Shown("menu/levels_city"));
+        Assert.True(Shown("menu/levels_city"));
     }
 
     [Fact]

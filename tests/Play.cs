@@ -20,8 +20,4 @@ static class Play
         Application.LoadLevel(name);
         Run(FrameTime);
     }
-
-    public static bool Shown(string path) => Find(path).activeInHierarchy;
-
-    public static string Text(string path) => Find<GUIText>(path).text;
 }

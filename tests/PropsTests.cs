@@ -20,7 +20,7 @@ public class PropsTests
         Assert.NotNull(Find("ring").transform.Find("seg"));
         Trigger("ring");
         Assert.Null(Find("ring").transform.Find("seg"));
-        Assert.True(Play.Shown("ring/blocks"));
+        Assert.True(Shown("ring/blocks"));
     }
 
     [Fact]
@@ -119,7 +119,7 @@ public class PropsTests
     {
         Play.Level("1");
         Run(0.6f);
-        Assert.Equal("60.00", Play.Text("fps"));
+        Assert.Equal("60.00", Text("fps"));
         var bare = new GameObject("bare").AddComponent<NewBehaviourScript>();
         Run(FrameTime);
         Assert.False(bare.enabled);

@@ -8,7 +8,7 @@ static class Program
 {
     static void Say(string line) => Console.WriteLine("> " + line.Replace(Environment.NewLine, " "));
 
-    /// <summary>From the updates notice: OK, Play, bridge; prints the list and gives the level buttons.</summary>
+    /// <summary>From the title: Play, the locked city episode, then bridge; prints each screen and gives the level buttons.</summary>
     static GUITexture[] OpenBridge()
     {
         GUITexture[] levels = Enumerable.Range(1, 14).Select(i => Host.Find<GUITexture>("menu/levels/" + i)).ToArray();
@@ -63,8 +63,7 @@ static class Program
         Host.Trigger("finish");
         Say($"finish: {Host.Text("GUI/menu_win/menu_win_time/text")} | {Host.Text("GUI/menu_win/menu_win_demage/text")} | {Host.Text("GUI/menu_win/menu_win_topspeed/text")}");
         Host.Tap("GUI/menu_win/menu_win_menu");
-        Host.Run(2);
-        Host.Run(0.3f);
+        Host.Run(2.3f);
         Say("Main Menu: scene " + Application.loadedLevelName);
         Host.Run(2);
         Host.Tap("menu/updates/ok");

@@ -52,6 +52,13 @@ public static class Host
 
     public static string Text(string path) => Find<GUIText>(path).text;
 
+    /// <summary>The menu's level buttons of that list ("levels" or "levels_city"), held before the menu renames them.</summary>
+    public static GUITexture[] Buttons(string list, int count) =>
+        Enumerable.Range(1, count).Select(i => Find<GUITexture>("menu/" + list + "/" + i)).ToArray();
+
+    /// <summary>Whether the menu shows this level button as open (its number, not its lock).</summary>
+    public static bool Open(GUITexture level) => level.transform.Find("num").gameObject.activeSelf;
+
     /// <summary>The host reports a hit on the car's part, at that speed.</summary>
     public static void Crash(string part, float speed)
     {

@@ -11,14 +11,14 @@ static class Program
     /// <summary>From the title: Play, the locked city episode, then bridge; prints each screen and gives the level buttons.</summary>
     static GUITexture[] OpenBridge()
     {
-        GUITexture[] levels = Enumerable.Range(1, 14).Select(i => Host.Find<GUITexture>("menu/levels/" + i)).ToArray();
+        GUITexture[] levels = Host.Buttons("levels", 14);
         Host.Tap("menu/play_button");
         Host.Run(1);
         Say("Play: episodes " + (Host.Shown("menu/episodes") ? "shown" : "hidden"));
         Host.Tap("menu/episodes/episod_city");
         Say("city episode: lock " + (Host.Shown("menu/episodes/episod_city/lock") ? "still shown" : "gone") + ", city levels " + (Host.Shown("menu/levels_city") ? "shown" : "hidden"));
         Host.Tap("menu/episodes/episod_bridge");
-        Say("bridge levels: " + string.Join(", ", levels.Select((l, i) => (i + 1) + (l.transform.Find("num").gameObject.activeSelf ? " open" : " locked"))));
+        Say("bridge levels: " + string.Join(", ", levels.Select((l, i) => (i + 1) + (Host.Open(l) ? " open" : " locked"))));
         return levels;
     }
 
@@ -68,6 +68,6 @@ static class Program
         Host.Run(2);
         Host.Tap("menu/updates/ok");
         levels = OpenBridge();
-        return levels[1].transform.Find("num").gameObject.activeSelf ? 0 : 1;
+        return Host.Open(levels[1]) ? 0 : 1;
     }
 }

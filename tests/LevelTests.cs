@@ -6,8 +6,6 @@ using static Host;
 
 public class LevelTests
 {
-    static Collider Stone() => new GameObject("stone").AddComponent<Collider>();
-
     [Fact]
     public void L1_the_level_fades_in_from_black_to_0_02()
     {
@@ -22,7 +20,7 @@ public class LevelTests
     public void L2_the_car_on_the_start_line_starts_the_timer_in_seconds_and_ticks()
     {
         Play.Level("1");
-        Find("start").SendMessage("OnTriggerEnter", Stone());
+        Find("start").SendMessage("OnTriggerEnter", Play.Stone());
         Assert.False(Shown("GUI/timer"));
         Trigger("start");
         Run(1.5f);
@@ -132,7 +130,7 @@ public class LevelTests
     public void L7_the_hint_hides_when_the_car_leaves_it()
     {
         Play.Level("1");
-        Find("hint").SendMessage("OnTriggerExit", Stone());
+        Find("hint").SendMessage("OnTriggerExit", Play.Stone());
         Assert.True(Shown("hint"));
         Trigger("hint", "OnTriggerExit");
         Assert.False(Shown("hint"));

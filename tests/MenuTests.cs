@@ -102,11 +102,6 @@ public class MenuChoiceTests
         Assert.Single(Find<AudioSource>("menu").played, menu.rocks_sound);
     }
 
-    static GUITexture[] Buttons(string list, int count) =>
-        Enumerable.Range(1, count).Select(i => Find<GUITexture>("menu/" + list + "/" + i)).ToArray();
-
-    static bool[] Open(GUITexture[] buttons) => buttons.Select(b => b.transform.Find("num").gameObject.activeSelf).ToArray();
-
     [Fact]
     public void M6_the_bridge_list_opens_level_i_plus_1_when_level_i_is_done()
     {
@@ -116,7 +111,7 @@ public class MenuChoiceTests
         Tap("menu/play_button");
         Tap("menu/episodes/episod_bridge");
         Assert.True(Shown("menu/levels"));
-        Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 12)), Open(levels));
+        Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 12)), levels.Select(Open));
         Assert.True(levels[2].transform.Find("lock").gameObject.activeSelf);
     }
 
@@ -137,7 +132,7 @@ public class MenuChoiceTests
         Tap("menu/updates/ok");
         Tap("menu/play_button");
         Tap("menu/episodes/episod_city");
-        Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 10)), Open(levels));
+        Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 10)), levels.Select(Open));
         Tap(levels[1]);
         Run(2);
         Assert.Equal("102", Application.loadedLevelName);

@@ -12,6 +12,9 @@ static class Play
         Tap("menu/updates/ok");
     }
 
+    /// <summary>A collider that is not the car, for a trigger entered or left by something else.</summary>
+    public static Collider Stone() => new GameObject("stone").AddComponent<Collider>();
+
     /// <summary>Boots, then loads the level scene of that name as the menu does.</summary>
     public static void Level(string name, SystemLanguage language = SystemLanguage.English)
     {

@@ -7,8 +7,6 @@ using static Host;
 
 public class PropsTests
 {
-    static Collider Stone() => new GameObject("stone").AddComponent<Collider>();
-
     static void AssertRect(Rect expected, Rect actual) =>
         Assert.Equal((expected.x, expected.y, expected.width, expected.height), (actual.x, actual.y, actual.width, actual.height));
 
@@ -16,7 +14,7 @@ public class PropsTests
     public void P1_the_car_through_the_ring_removes_the_segment_and_shows_the_blocks()
     {
         Play.Level("1");
-        Find("ring").SendMessage("OnTriggerEnter", Stone());
+        Find("ring").SendMessage("OnTriggerEnter", Play.Stone());
         Assert.NotNull(Find("ring").transform.Find("seg"));
         Trigger("ring");
         Assert.Null(Find("ring").transform.Find("seg"));
@@ -27,7 +25,7 @@ public class PropsTests
     public void P2_any_trigger_sounds_the_windows_and_the_car_shatters_them()
     {
         Play.Level("1");
-        Find("building").SendMessage("OnTriggerEnter", Stone());
+        Find("building").SendMessage("OnTriggerEnter", Play.Stone());
         Assert.True(Find<AudioSource>("building/shards1").isPlaying);
         Assert.NotNull(Find("building").transform.Find("window1"));
         Trigger("building");

@@ -259,18 +259,18 @@ public class GUICorrection : MonoBehaviour
         else
         {
             // With update_pos off, the inset's position is kept and only its size tracks the
-            // screen. Centering shifts that position by half the current size.
+            // screen. Centering keeps its middle in place as the size changes.
             if (center)
             {
-                float a = GetComponent<GUITexture>().pixelInset.x - GetComponent<GUITexture>()
-                    .pixelInset.width / 2;
+                float a = GetComponent<GUITexture>().pixelInset.x - ((fixedsize ? screeny : screenx)
+                    * xs - GetComponent<GUITexture>().pixelInset.width) / 2;
                 Rect b = GetComponent<GUITexture>().pixelInset;
                 float dr;
                 b.x = dr = a;
                 Rect ds;
                 GetComponent<GUITexture>().pixelInset = ds = b;
-                float c = GetComponent<GUITexture>().pixelInset.y - GetComponent<GUITexture>()
-                    .pixelInset.height / 2;
+                float c = GetComponent<GUITexture>().pixelInset.y - (screeny * ys -
+                    GetComponent<GUITexture>().pixelInset.height) / 2;
                 Rect f = GetComponent<GUITexture>().pixelInset;
                 float dv;
                 f.y = dv = c;

@@ -331,7 +331,7 @@ public class car_control : MonoBehaviour
 		{
 
 		// Effects run when that wheel barely slips while torque is applied.
-		if(((Mathf.Abs(grhit.forwardSlip) < 0.5f && body.velocity.magnitude < 20) && axel < -10) || ((Mathf.Abs(grhit.forwardSlip) < 0.5f && body.velocity.magnitude > -20) && axel > 10))
+		if(((Mathf.Abs(grhit.forwardSlip) < 0.5f && body.velocity.magnitude < 20) && axel < -10) || ((Mathf.Abs(grhit.forwardSlip) < 0.5f && body.velocity.magnitude < 20) && axel > 10))
 		{
 			dust.emit = true;
 

@@ -276,16 +276,15 @@ public class main_logic : MonoBehaviour
 		Application.LoadLevel(level_for_load);
 	}
 	public virtual void Timer(){
-		// At most one tick per frame, since deltatime is reset rather than reduced: at 60 fps a
-		// counted second takes one real second, at 30 fps it takes two.
+		// 60 ticks to a second of game time, at any frame rate.
 		deltatime += Time.deltaTime;
-		if(!( deltatime < 0.01f )) {
+		while(!( deltatime < 1f / 60 )) {
 		        time_game_milisec += 1;
-		        deltatime = 0;
+		        deltatime -= 1f / 60;
 		}
 		if(!( time_game_milisec < 60 )) {
 		        time_game_sec += 1;
-		        time_game_milisec = 0;
+		        time_game_milisec -= 60;
 		}
 	}
 	public virtual void Dead(){
@@ -300,6 +299,8 @@ public class main_logic : MonoBehaviour
 		}
 	}
 	public virtual void Finish(){
+		// A finish after a crash is ignored.
+		if(state == "dead" || state == "loading") return;
 		state = "win";
 		menu_win.SetActive(true);
 		cam.SendMessage("StopTrack", SendMessageOptions.DontRequireReceiver);

@@ -99,6 +99,15 @@ public class LevelTests
         Trigger("water");
         Assert.False(Shown("GUI/menu_dead"));
         Assert.True(Shown("GUI/menu_win"));
+
+        foreach (bool replayTapped in new[] { false, true })
+        {
+            Play.Level("1");
+            Trigger("water");
+            if (replayTapped) Tap("GUI/menu_dead/menu_dead_replay");
+            Trigger("finish");
+            Assert.False(Shown("GUI/menu_win") || PlayerPrefs.HasKey("level1"));
+        }
     }
 
     [Fact]

@@ -57,10 +57,11 @@ public class PropsTests
         AssertRect(new Rect(240, 336, 320, 72), banner.pixelInset);
         AssertRect(new Rect(588, 396, 24, 24), close.pixelInset);
         Assert.Equal(new[] { "Admob", "UnityAds" }, Find<Ads>("ads").asked);
-        banner.GetComponent<GUICorrection>().update_pos = false;
+        banner.GetComponent<GUICorrection>().update_pos = close.GetComponent<GUICorrection>().update_pos = false;
         Screen.width = 1000;
         Run(FrameTime);
         AssertRect(new Rect(240, 336, 400, 72), banner.pixelInset);
+        AssertRect(new Rect(588, 396, 24, 24), close.pixelInset);
         banner.gameObject.SendMessage("AnimBack");
         Run(0.7f);
         Assert.Equal((1, -1), (banner.transform.position.x, close.transform.position.y), new Near());

@@ -23,7 +23,7 @@ public class GUICorrectionText : MonoBehaviour
     {
         if (ned_resize)
         {
-            MonoBehaviour.print("Resized");
+            print("Resized");
             sizet = 2.5f;
             int a = 0;
             Color b = GetComponent<GUIText>().color;
@@ -50,7 +50,7 @@ public class GUICorrectionText : MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator Naezd()
     {
-        MonoBehaviour.print("NAEZD");
+        print("NAEZD");
         int n = 0;
         while (n < 20)
         {

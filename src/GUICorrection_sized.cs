@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -147,7 +146,7 @@ public class GUICorrection_sized : MonoBehaviour
     /// </summary>
     public virtual void NewSize(Vector4 s)
     {
-        MonoBehaviour.print(s);
+        print(s);
         size = 1 / s.w;
         if (!(size >= 0.3f))
             size = 0.3f;
@@ -164,7 +163,7 @@ public class GUICorrection_sized : MonoBehaviour
     public virtual System.Collections.IEnumerator Timer()
     {
         yield return new WaitForSeconds(time_des);
-        UnityEngine.Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 
     public virtual void Main()

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -16,9 +15,9 @@ public class NewBehaviourScript : MonoBehaviour
     public virtual void Start()
     {
         // Without a GUIText the script disables itself, so Update never runs.
-        if (!(bool) GetComponent<GUIText>())
+        if (!GetComponent<GUIText>())
         {
-            MonoBehaviour.print("FramesPerSecond needs a GUIText component!");
+            print("FramesPerSecond needs a GUIText component!");
             enabled = false;
         }
         else
@@ -33,8 +32,7 @@ public class NewBehaviourScript : MonoBehaviour
         frames++;
         if (!(timeleft > 0))
         {
-            GetComponent<GUIText>().text =
-                RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+            GetComponent<GUIText>().text = (accum / frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0;
             frames = 0;

@@ -221,7 +221,7 @@ public class car_control : MonoBehaviour
 		{
 			// Copies each wheel collider's pose onto its mesh so visuals follow suspension and
 			// spin.
-			for(int i = 0; i < 4; i++)
+			for(int i = 0; i < wheels.Length; i++)
 			{
 				wheels[i].GetWorldPose(out wheel_pos, out wheel_rot);
 				WellMesh[i].transform.position = wheel_pos;
@@ -359,9 +359,8 @@ public class car_control : MonoBehaviour
 		else
 		dust.emit = false;
 
-		float z;
 		// The car is locked to the z it started at, keeping motion in the x-y plane.
-		transform.position = new Vector3(transform.position.x, transform.position.y,(z = car_pos_z));
+		transform.position = new Vector3(transform.position.x, transform.position.y, car_pos_z);
 
 
 	}

@@ -41,7 +41,7 @@ public class deform : MonoBehaviour
 		for(int i = 0; i < have_joint.Length; i++)
 		have_joint[i] = true;
 	
-		car_colliders = gameObject.transform.gameObject.GetComponentsInChildren<Collider>();
+		car_colliders = GetComponentsInChildren<Collider>();
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)

@@ -317,8 +317,8 @@ public class main_logic : MonoBehaviour
 		menu_win_time.text = level_time_text + " : " + timer_gui_text.text;
 		// The Player-tagged car must carry a car_control component; damage and top_speed are read
 		// once here.
-		menu_win_demage.text = car_damage_text + " : " + ((car_control)car.GetComponent(typeof(car_control))).damage + "%";
-		manu_win_topspeed.text = top_speed_text + " : " + ((car_control)car.GetComponent(typeof(car_control))).top_speed + "KM/H";
+		menu_win_demage.text = car_damage_text + " : " + car.GetComponent<car_control>().damage + "%";
+		manu_win_topspeed.text = top_speed_text + " : " + car.GetComponent<car_control>().top_speed + "KM/H";
 	}
 	public virtual void StartGame(){
 		timer_gui.SetActive(true);

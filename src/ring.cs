@@ -9,13 +9,13 @@ public class ring : MonoBehaviour {
 	GameObject des_sigments;
 	
 	public virtual void  Awake (){
-		segment=((Transform)transform.Find("seg")).gameObject;
-		des_sigments= ((Transform)transform.Find("blocks")).gameObject;
+		segment=transform.Find("seg").gameObject;
+		des_sigments= transform.Find("blocks").gameObject;
 	}
 	
 	public virtual void  OnTriggerEnter ( Collider other  ){
 		// Any collider whose root object is named "carOrigin" counts as the car.
-		if (((Object)(((Component)(((Component)other).gameObject.transform.root)).gameObject)).name == "carOrigin") {
+		if (other.transform.root.gameObject.name == "carOrigin") {
 			Destroy(segment);
 			des_sigments.SetActive(true);
 		}

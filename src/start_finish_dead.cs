@@ -23,7 +23,7 @@ public class start_finish_dead : MonoBehaviour {
 	public virtual void  OnTriggerEnter ( Collider other  ){
 		// can is cleared on the first car entry, so re-entering the zone never sends the messages
 		// again.
-		if (((((Object)(((Component)(((Component)other).transform.root)).gameObject)).name == "carOrigin") && can)) {
+		if (other.transform.root.gameObject.name == "carOrigin" && can) {
 			can=false;
 			if (start) 
 				gui_logic.SendMessage("StartGame",SendMessageOptions.DontRequireReceiver);
@@ -33,7 +33,7 @@ public class start_finish_dead : MonoBehaviour {
 			{
 				gui_logic.SendMessage("Dead",SendMessageOptions.DontRequireReceiver);
 				if (water_splash!=null)
-					Instantiate(water_splash,((Component)other).transform.position,Quaternion.identity);
+					Instantiate(water_splash,other.transform.position,Quaternion.identity);
 			}
 			
 		}

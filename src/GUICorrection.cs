@@ -67,21 +67,18 @@ public class GUICorrection : MonoBehaviour
     {
         if (right_left)
         {
-            int q = 0;
-            while (q < 25)
+            int i = 0;
+            while (i < 25)
             {
                 // At step 10 the linked object starts its own Anim, so the two slides overlap.
-                if (second_obj != null && q == 10)
+                if (second_obj != null && i == 10)
                     second_obj.SendMessage("Anim", SendMessageOptions.DontRequireReceiver);
-                float a = transform.position.x - 0.04f;
-                Vector3 b = transform.position;
-                float by;
-                b.x = by = a;
-                Vector3 dm;
-                transform.position = dm = b;
+                Vector3 position = transform.position;
+                position.x -= 0.04f;
+                transform.position = position;
                 // Each wait lasts at least one frame, so the slide time depends on the frame rate.
                 yield return new WaitForSeconds(0.01f);
-                q++;
+                i++;
             }
         }
         if (left_right)
@@ -91,48 +88,39 @@ public class GUICorrection : MonoBehaviour
             {
                 if (second_obj != null && i == 10)
                     second_obj.SendMessage("Anim", SendMessageOptions.DontRequireReceiver);
-                float c = transform.position.x + 0.04f;
-                Vector3 f = transform.position;
-                float dq;
-                f.x = dq = c;
-                Vector3 dr;
-                transform.position = dr = f;
+                Vector3 position = transform.position;
+                position.x += 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
                 i++;
             }
         }
         if (up_down)
         {
-            int w = 0;
-            while (w < 25)
+            int i = 0;
+            while (i < 25)
             {
-                if (second_obj != null && w == 10)
+                if (second_obj != null && i == 10)
                     second_obj.SendMessage("Anim", SendMessageOptions.DontRequireReceiver);
-                float g = transform.position.y - 0.04f;
-                Vector3 r = transform.position;
-                float dv;
-                r.y = dv = g;
-                Vector3 dw;
-                transform.position = dw = r;
+                Vector3 position = transform.position;
+                position.y -= 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
-                w++;
+                i++;
             }
         }
         if (down_up)
         {
-            int e = 0;
-            while (e < 25)
+            int i = 0;
+            while (i < 25)
             {
-                if (second_obj != null && e == 10)
+                if (second_obj != null && i == 10)
                     second_obj.SendMessage("Anim", SendMessageOptions.DontRequireReceiver);
-                float s = transform.position.y + 0.04f;
-                Vector3 x = transform.position;
-                float ea;
-                x.y = ea = s;
-                Vector3 eb;
-                transform.position = eb = x;
+                Vector3 position = transform.position;
+                position.y += 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
-                e++;
+                i++;
             }
         }
         // Ads are requested only after all slides finish and only on the way in.
@@ -156,19 +144,16 @@ public class GUICorrection : MonoBehaviour
     {
         if (right_left)
         {
-            int q = 0;
-            while (q < 25)
+            int i = 0;
+            while (i < 25)
             {
-                if (second_obj != null && q == 10)
+                if (second_obj != null && i == 10)
                     second_obj.SendMessage("AnimBack", SendMessageOptions.DontRequireReceiver);
-                float a = transform.position.x + 0.04f;
-                Vector3 b = transform.position;
-                float by;
-                b.x = by = a;
-                Vector3 dm;
-                transform.position = dm = b;
+                Vector3 position = transform.position;
+                position.x += 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
-                q++;
+                i++;
             }
         }
         if (left_right)
@@ -178,48 +163,39 @@ public class GUICorrection : MonoBehaviour
             {
                 if (second_obj != null && i == 10)
                     second_obj.SendMessage("AnimBack", SendMessageOptions.DontRequireReceiver);
-                float c = transform.position.x - 0.04f;
-                Vector3 f = transform.position;
-                float dq;
-                f.x = dq = c;
-                Vector3 dr;
-                transform.position = dr = f;
+                Vector3 position = transform.position;
+                position.x -= 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
                 i++;
             }
         }
         if (up_down)
         {
-            int w = 0;
-            while (w < 25)
+            int i = 0;
+            while (i < 25)
             {
-                if (second_obj != null && w == 10)
+                if (second_obj != null && i == 10)
                     second_obj.SendMessage("AnimBack", SendMessageOptions.DontRequireReceiver);
-                float g = transform.position.y + 0.04f;
-                Vector3 r = transform.position;
-                float dv;
-                r.y = dv = g;
-                Vector3 dw;
-                transform.position = dw = r;
+                Vector3 position = transform.position;
+                position.y += 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
-                w++;
+                i++;
             }
         }
         if (down_up)
         {
-            int e = 0;
-            while (e < 25)
+            int i = 0;
+            while (i < 25)
             {
-                if (second_obj != null && e == 10)
+                if (second_obj != null && i == 10)
                     second_obj.SendMessage("AnimBack", SendMessageOptions.DontRequireReceiver);
-                float s = transform.position.y - 0.04f;
-                Vector3 x = transform.position;
-                float ea;
-                x.y = ea = s;
-                Vector3 eb;
-                transform.position = eb = x;
+                Vector3 position = transform.position;
+                position.y -= 0.04f;
+                transform.position = position;
                 yield return new WaitForSeconds(0.01f);
-                e++;
+                i++;
             }
         }
     }
@@ -261,50 +237,24 @@ public class GUICorrection : MonoBehaviour
             // screen. Centering keeps its middle in place as the size changes.
             if (center)
             {
-                float a = GetComponent<GUITexture>().pixelInset.x - ((fixedsize ? screeny : screenx)
-                    * xs - GetComponent<GUITexture>().pixelInset.width) / 2;
-                Rect b = GetComponent<GUITexture>().pixelInset;
-                float dr;
-                b.x = dr = a;
-                Rect ds;
-                GetComponent<GUITexture>().pixelInset = ds = b;
-                float c = GetComponent<GUITexture>().pixelInset.y - (screeny * ys -
-                    GetComponent<GUITexture>().pixelInset.height) / 2;
-                Rect f = GetComponent<GUITexture>().pixelInset;
-                float dv;
-                f.y = dv = c;
-                Rect dw;
-                GetComponent<GUITexture>().pixelInset = dw = f;
+                Rect inset = GetComponent<GUITexture>().pixelInset;
+                inset.x -= ((fixedsize ? screeny : screenx) * xs - inset.width) / 2;
+                inset.y -= (screeny * ys - inset.height) / 2;
+                GetComponent<GUITexture>().pixelInset = inset;
             }
             if (fixedsize)
             {
-                float g = screeny * xs;
-                Rect r = GetComponent<GUITexture>().pixelInset;
-                float dx;
-                r.width = dx = g;
-                Rect dy;
-                GetComponent<GUITexture>().pixelInset = dy = r;
-                float s = screeny * ys;
-                Rect w = GetComponent<GUITexture>().pixelInset;
-                float dz;
-                w.height = dz = s;
-                Rect ea;
-                GetComponent<GUITexture>().pixelInset = ea = w;
+                Rect inset = GetComponent<GUITexture>().pixelInset;
+                inset.width = screeny * xs;
+                inset.height = screeny * ys;
+                GetComponent<GUITexture>().pixelInset = inset;
             }
             else
             {
-                float x = screenx * xs;
-                Rect y = GetComponent<GUITexture>().pixelInset;
-                float eb;
-                y.width = eb = x;
-                Rect ec;
-                GetComponent<GUITexture>().pixelInset = ec = y;
-                float z = screeny * ys;
-                Rect @as = GetComponent<GUITexture>().pixelInset;
-                float ed;
-                @as.height = ed = z;
-                Rect ee;
-                GetComponent<GUITexture>().pixelInset = ee = @as;
+                Rect inset = GetComponent<GUITexture>().pixelInset;
+                inset.width = screenx * xs;
+                inset.height = screeny * ys;
+                GetComponent<GUITexture>().pixelInset = inset;
             }
         }
     }

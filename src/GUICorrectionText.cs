@@ -25,12 +25,9 @@ public class GUICorrectionText : MonoBehaviour
         {
             print("Resized");
             sizet = 2.5f;
-            int a = 0;
-            Color b = GetComponent<GUIText>().color;
-            float c;
-            b.a = c = a;
-            Color f;
-            GetComponent<GUIText>().color = f = b;
+            Color color = GetComponent<GUIText>().color;
+            color.a = 0;
+            GetComponent<GUIText>().color = color;
         }
     }
 
@@ -55,14 +52,9 @@ public class GUICorrectionText : MonoBehaviour
         while (n < 20)
         {
             sizet -= 0.1f;
-            float f;
-            float a = f = GetComponent<GUIText>().color.a + 0.05f;
-            Color g;
-            Color b = g = GetComponent<GUIText>().color;
-            float r;
-            b.a = r = a;
-            Color s;
-            GetComponent<GUIText>().color = s = b;
+            Color color = GetComponent<GUIText>().color;
+            color.a += 0.05f;
+            GetComponent<GUIText>().color = color;
             yield return new WaitForSeconds(0.01f);
             n++;
         }

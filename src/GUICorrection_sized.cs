@@ -119,22 +119,10 @@ public class GUICorrection_sized : MonoBehaviour
         float s = 0;
         while (s < 30)
         {
-            float r;
-            float a = r = transform.localScale.x + 0.01f;
-            Vector3 w;
-            Vector3 b = w = transform.localScale;
-            float x;
-            b.x = x = a;
-            Vector3 y;
-            transform.localScale = y = b;
-            float @as;
-            float c = @as = transform.localScale.y + 0.01f;
-            Vector3 by;
-            Vector3 f = by = transform.localScale;
-            float dm;
-            f.y = dm = c;
-            Vector3 dn;
-            transform.localScale = dn = f;
+            Vector3 scale = transform.localScale;
+            scale.x += 0.01f;
+            scale.y += 0.01f;
+            transform.localScale = scale;
             yield return new WaitForSeconds(0.01f);
             s += 1;
         }

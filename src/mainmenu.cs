@@ -89,38 +89,38 @@ public class mainmenu : MonoBehaviour {
 		PlayerPrefs.SetInt(("level_city100"),1);
 		
 		
-		black_splash = ((Transform)transform.Find(("black_splash"))).GetComponent<GUITexture>();
+		black_splash = transform.Find("black_splash").GetComponent<GUITexture>();
 		
-		play_button = ((Transform)transform.Find(("play_button"))).GetComponent<GUITexture>();
-		play_button_text= ((Transform)play_button.transform.Find(("text"))).GetComponent<GUIText>();
+		play_button = transform.Find("play_button").GetComponent<GUITexture>();
+		play_button_text= play_button.transform.Find("text").GetComponent<GUIText>();
 		
-		episodes_root=((Transform)transform.Find(("episodes"))).gameObject;
-		bridge_episode_button=((Transform)episodes_root.transform.Find(("episod_bridge"))).GetComponent<GUITexture>();
-		city_episode_button=((Transform)episodes_root.transform.Find(("episod_city"))).GetComponent<GUITexture>();
+		episodes_root=transform.Find("episodes").gameObject;
+		bridge_episode_button=episodes_root.transform.Find("episod_bridge").GetComponent<GUITexture>();
+		city_episode_button=episodes_root.transform.Find("episod_city").GetComponent<GUITexture>();
 		
-		city_episode_lock= ((Transform)episodes_root.transform.Find(("episod_city/lock"))).GetComponent<GUITexture>();
+		city_episode_lock= episodes_root.transform.Find("episod_city/lock").GetComponent<GUITexture>();
 		
 		
 		levels_root=transform.Find(("levels"));
 		levels_city_root=transform.Find(("levels_city"));
 		
 		
-		update_window=((Transform)transform.Find(("updates"))).gameObject;
+		update_window=transform.Find("updates").gameObject;
 		update_window_text=update_window.transform.Find(("text")).GetComponent<GUIText>();
 		updates_ok_button=update_window.transform.Find(("ok")).GetComponent<GUITexture>();
 		
-		red_button=((Transform)transform.Find(("color_button_red"))).GetComponent<GUITexture>();
-		blue_button=((Transform)transform.Find(("color_button_blue"))).GetComponent<GUITexture>();
-		white_blue_button=((Transform)transform.Find(("color_button_blue_white"))).GetComponent<GUITexture>();
+		red_button=transform.Find("color_button_red").GetComponent<GUITexture>();
+		blue_button=transform.Find("color_button_blue").GetComponent<GUITexture>();
+		white_blue_button=transform.Find("color_button_blue_white").GetComponent<GUITexture>();
 		
 		
-		green_button=((Transform)transform.Find(("color_button_green"))).GetComponent<GUITexture>();
-		white_green_button=((Transform)transform.Find(("color_button_green_white"))).GetComponent<GUITexture>();
+		green_button=transform.Find("color_button_green").GetComponent<GUITexture>();
+		white_green_button=transform.Find("color_button_green_white").GetComponent<GUITexture>();
 		
 		
-		yelow_button=((Transform)transform.Find(("color_button_yelow"))).GetComponent<GUITexture>();
-		purple_button=((Transform)transform.Find(("color_button_purple"))).GetComponent<GUITexture>();
-		black_button=((Transform)transform.Find(("color_button_black"))).GetComponent<GUITexture>();
+		yelow_button=transform.Find("color_button_yelow").GetComponent<GUITexture>();
+		purple_button=transform.Find("color_button_purple").GetComponent<GUITexture>();
+		black_button=transform.Find("color_button_black").GetComponent<GUITexture>();
 		
 		
 		car=GameObject.FindGameObjectWithTag("Player");
@@ -137,10 +137,10 @@ public class mainmenu : MonoBehaviour {
 			city_episode_lock.gameObject.SetActive(false);
 		}
 		
-		for (int i=1; i< 15; i++)
-			levels[i-1]= ((Transform)transform.Find(("levels/"+i.ToString()))).GetComponent<GUITexture>();
-		for (int i=1; i<13; i++)
-			levels_city[i-1] =((Transform)transform.Find(("levels_city/"+i.ToString()))).GetComponent<GUITexture>();
+		for (int i=1; i<=levels.Length; i++)
+			levels[i-1]= transform.Find("levels/"+i.ToString()).GetComponent<GUITexture>();
+		for (int i=1; i<=levels_city.Length; i++)
+			levels_city[i-1] =transform.Find("levels_city/"+i.ToString()).GetComponent<GUITexture>();
 				
 		
 		
@@ -196,78 +196,78 @@ public class mainmenu : MonoBehaviour {
 	    // Walks the touches from last to first. A single frame can handle several touches, and
 	    // each one may change state.
 	    for (int i = list.Length;i--!=0;){
-			Touch ua=(Touch)list[i];
+			Touch touch=list[i];
 			
 			if (state=="title"){
-			if (play_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (play_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				play_button.gameObject.SendMessage("Anim",SendMessageOptions.DontRequireReceiver);
 				OpenEpisodes();
 			}
 			
-			if (red_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (red_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (1,0,0),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),1);
 				PlayerPrefs.SetFloat(("ColorG"),0);
 				PlayerPrefs.SetFloat(("ColorB"),0);
 			}
-			if (blue_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (blue_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (0,0,1),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),0);
 				PlayerPrefs.SetFloat(("ColorG"),0);
 				PlayerPrefs.SetFloat(("ColorB"),1);
 			}
-			if (white_blue_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (white_blue_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (0,1,1),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),0);
 				PlayerPrefs.SetFloat(("ColorG"),1);
 				PlayerPrefs.SetFloat(("ColorB"),1);
 			}
-			if (green_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (green_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (0,0.5f,0),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),0);
 				PlayerPrefs.SetFloat(("ColorG"),0.5f);
 				PlayerPrefs.SetFloat(("ColorB"),0);
 			}
-			if (white_green_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (white_green_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (0.5f,1,0),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),0.5f);
 				PlayerPrefs.SetFloat(("ColorG"),1);
 				PlayerPrefs.SetFloat(("ColorB"),0);
 			}
-			if (yelow_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (yelow_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (1,1,0),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),1);
 				PlayerPrefs.SetFloat(("ColorG"),1);
 				PlayerPrefs.SetFloat(("ColorB"),0);
 			}
-			if (purple_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (purple_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (1,0,1),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),1);
 				PlayerPrefs.SetFloat(("ColorG"),0);
 				PlayerPrefs.SetFloat(("ColorB"),1);
 			}
-			if (black_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (black_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				aud.PlayOneShot(button_sound);				
 				car.SendMessage("ChangeColorMenu",new Color (0,0,0),SendMessageOptions.DontRequireReceiver);
 				PlayerPrefs.SetFloat(("ColorR"),0);
 				PlayerPrefs.SetFloat(("ColorG"),0);
 				PlayerPrefs.SetFloat(("ColorB"),0);
 			}
-			print(ua.position.y);
+			print(touch.position.y);
 			print(Screen.width / 3);
 			// A touch in the bottom-right quarter of the screen triggers the rocks once. can_rocks
 			// is never set back, so they fire at most once per menu load.
-			if(ua.position.y<=Screen.height/4)
-				if(ua.position.x>=Screen.width/2)
-					if(ua.phase == TouchPhase.Began&can_rocks){
+			if(touch.position.y<=Screen.height/4)
+				if(touch.position.x>=Screen.width/2)
+					if(touch.phase == TouchPhase.Began&can_rocks){
 					can_rocks=false;
 					aud.PlayOneShot(rocks_sound);				
 					rocks.SetActive(true);
@@ -278,12 +278,12 @@ public class mainmenu : MonoBehaviour {
 			
 			
 			if (state=="episodes"){
-			if (bridge_episode_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (bridge_episode_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				bridge_episode_button.gameObject.SendMessage("Anim",SendMessageOptions.DontRequireReceiver);
 				city_episode_button.gameObject.SendMessage("Anim",SendMessageOptions.DontRequireReceiver);
 				OpenLevelsBrige();
 			}
-			if (city_episode_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+			if (city_episode_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 				if (unlock_city){
 					bridge_episode_button.gameObject.SendMessage("Anim",SendMessageOptions.DontRequireReceiver);
 					city_episode_button.gameObject.SendMessage("Anim",SendMessageOptions.DontRequireReceiver);
@@ -312,7 +312,7 @@ public class mainmenu : MonoBehaviour {
 					
 					// Levels named "lock" by OpenLevelsBrige ignore touches. Any other name is the
 					// scene name that gets loaded.
-					if (level.HitTest(ua.position)&&ua.phase == TouchPhase.Began&& level.name!="lock"){
+					if (level.HitTest(touch.position)&&touch.phase == TouchPhase.Began&& level.name!="lock"){
 						
 						if (analitics!=null) {
 							analitics.SendMessage("SetCategory","Main Menu load level",SendMessageOptions.DontRequireReceiver);
@@ -337,7 +337,7 @@ public class mainmenu : MonoBehaviour {
 					
 					GUITexture level= list_level[j];
 					
-					if (level.HitTest(ua.position)&&ua.phase == TouchPhase.Began&& level.name!="lock"){
+					if (level.HitTest(touch.position)&&touch.phase == TouchPhase.Began&& level.name!="lock"){
 						
 						if (analitics!=null) {
 							analitics.SendMessage("SetCategory","Main Menu load level",SendMessageOptions.DontRequireReceiver);
@@ -353,7 +353,7 @@ public class mainmenu : MonoBehaviour {
 					
 			}}}
 			if (state=="updates"){
-				if (updates_ok_button.HitTest(ua.position)&&ua.phase == TouchPhase.Began){
+				if (updates_ok_button.HitTest(touch.position)&&touch.phase == TouchPhase.Began){
 					
 					if (analitics!=null){
 					analitics.SendMessage("SetCategory","Updates",SendMessageOptions.DontRequireReceiver);
@@ -435,12 +435,12 @@ public class mainmenu : MonoBehaviour {
 		for (int i=0; i<levels.Length; i++)
 			if (PlayerPrefs.GetInt(("level"+i.ToString()))==1)
 			{
-				((Transform)levels[i].transform.Find("num")).gameObject.SetActive(true);
+				levels[i].transform.Find("num").gameObject.SetActive(true);
 				levels[i].name=(i+1).ToString();
 			}
 			else
 			{
-				((Transform)levels[i].transform.Find("lock")).gameObject.SetActive(true);
+				levels[i].transform.Find("lock").gameObject.SetActive(true);
 				levels[i].name="lock";
 			}
 		state="levels";
@@ -461,12 +461,12 @@ public class mainmenu : MonoBehaviour {
 		for (int i=0; i< levels_city.Length; i++)
 			if (PlayerPrefs.GetInt(("level_city"+(i+100).ToString()))==1)
 			{
-				((Transform)levels_city[i].transform.Find("num")).gameObject.SetActive(true);
+				levels_city[i].transform.Find("num").gameObject.SetActive(true);
 				levels_city[i].name=(i+101).ToString();
 			}
 			else
 			{
-				((Transform)levels_city[i].transform.Find("lock")).gameObject.SetActive(true);
+				levels_city[i].transform.Find("lock").gameObject.SetActive(true);
 				levels_city[i].name="lock";
 			}
 		state="levels_city";

@@ -1,6 +1,6 @@
 // Stand-in for the engine's object model (Object, GameObject, Component, Transform, Behaviour,
 // MonoBehaviour): only the members that the scripts, the example and the tests call. The engine
-// itself is not rebuilt; see ../../shared/ENGINE.md for what these do.
+// itself is not rebuilt.
 using System;
 using System.Collections;
 using System.Collections.Generic;

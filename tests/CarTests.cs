@@ -1,4 +1,4 @@
-// Car jobs (C1-C10 of JOBS.md): car_control, deform, joint, engine_sound and camera_control on a
+// Car jobs: car_control, deform, joint, engine_sound and camera_control on a
 // level scene, with the host reporting touches, wheel contact, speeds and hits.
 using System.Linq;
 using UnityEngine;
@@ -13,7 +13,7 @@ public class CarTests
         Assert.All(Wheels(), w => Assert.Equal((torque, brake), (w.motorTorque, w.brakeTorque)));
 
     [Fact]
-    public void C1_a_touch_right_drives_left_reverses_the_middle_does_nothing_and_its_end_brakes()
+    public void a_touch_right_drives_left_reverses_the_middle_does_nothing_and_its_end_brakes()
     {
         Play.Level("1");
         Touch(600, 240);
@@ -29,7 +29,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C1_a_lone_second_finger_that_lifts_still_brakes()
+    public void a_lone_second_finger_that_lifts_still_brakes()
     {
         Play.Level("1");
         Touch(600, 240, TouchPhase.Began, 1);
@@ -38,7 +38,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C2_with_mouseTest_the_left_button_drives_the_right_reverses_and_a_release_brakes()
+    public void with_mouseTest_the_left_button_drives_the_right_reverses_and_a_release_brakes()
     {
         Play.Level("1");
         Find<car_control>("carOrigin").mouseTest = true;
@@ -54,7 +54,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C3_dust_and_sound_follow_wheel_4_speed_is_kept_z_held_and_wheels_drawn_at_their_poses()
+    public void dust_and_sound_follow_wheel_4_speed_is_kept_z_held_and_wheels_drawn_at_their_poses()
     {
         Play.Level("1");
         WheelCollider wheel = Wheels()[3];
@@ -79,7 +79,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C4_hits_add_speed_over_4_once_per_0_2_s_with_one_sound_at_a_time_and_break_the_glass()
+    public void hits_add_speed_over_4_once_per_0_2_s_with_one_sound_at_a_time_and_break_the_glass()
     {
         Play.Level("1");
         car_control car = Find<car_control>("carOrigin");
@@ -105,7 +105,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C5_saved_tuning_shows_the_kit_and_hides_the_stock_parts()
+    public void saved_tuning_shows_the_kit_and_hides_the_stock_parts()
     {
         Play.Level("1");
         Assert.False(Shown("carOrigin/MeshCar/roof_tuning"));
@@ -119,7 +119,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C6_StopControl_brakes_and_hides_the_jam_and_banerOffer_switches_control()
+    public void StopControl_brakes_and_hides_the_jam_and_banerOffer_switches_control()
     {
         Play.Level("1");
         GameObject car = Find("carOrigin");
@@ -142,7 +142,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C7_a_hit_dents_its_part_within_the_radius_capped_and_springing_back()
+    public void a_hit_dents_its_part_within_the_radius_capped_and_springing_back()
     {
         Play.Level("1");
         GameObject car = Find("carOrigin");
@@ -171,7 +171,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C7_doors_break_loose_when_hit_or_over_40_and_trunk_and_hood_when_hit()
+    public void doors_break_loose_when_hit_or_over_40_and_trunk_and_hood_when_hit()
     {
         Play.Level("1");
         Crash("left_door", 10);
@@ -191,7 +191,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C8_a_part_breaks_off_over_fors_NewForce_scales_it_and_glass_breaks_into_debris()
+    public void a_part_breaks_off_over_fors_NewForce_scales_it_and_glass_breaks_into_debris()
     {
         Play.Level("1");
         car_control car = Find<car_control>("carOrigin");
@@ -209,7 +209,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C9_the_engine_clip_and_pitch_follow_the_rpm_band_capped_and_stop_with_StopControl()
+    public void the_engine_clip_and_pitch_follow_the_rpm_band_capped_and_stop_with_StopControl()
     {
         Play.Level("1");
         var engine = Find<AudioSource>("carOrigin/engine");
@@ -226,7 +226,7 @@ public class CarTests
     }
 
     [Fact]
-    public void C10_the_camera_follows_the_car_plus_vec_until_StopTrack()
+    public void the_camera_follows_the_car_plus_vec_until_StopTrack()
     {
         Play.Level("1");
         Transform car = Find("carOrigin").transform, cam = Find("MainCamera").transform;

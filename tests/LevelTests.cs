@@ -1,4 +1,4 @@
-// Level jobs (L1-L7 of JOBS.md): main_logic, start_finish_dead and helper on a level scene.
+// Level jobs: main_logic, start_finish_dead and helper on a level scene.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,7 +7,7 @@ using static Host;
 public class LevelTests
 {
     [Fact]
-    public void L1_the_level_fades_in_from_black_to_0_02()
+    public void the_level_fades_in_from_black_to_0_02()
     {
         Play.Level("1");
         GUITexture splash = Find<GUITexture>("GUI/black_splash");
@@ -17,7 +17,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L2_the_car_on_the_start_line_starts_the_timer_in_seconds_and_ticks()
+    public void the_car_on_the_start_line_starts_the_timer_in_seconds_and_ticks()
     {
         Play.Level("1");
         Find("start").SendMessage("OnTriggerEnter", Play.Stone());
@@ -28,7 +28,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L3_the_finish_shows_time_damage_and_speed_stops_camera_and_car_and_saves_the_level()
+    public void the_finish_shows_time_damage_and_speed_stops_camera_and_car_and_saves_the_level()
     {
         Play.Level("1");
         Trigger("start");
@@ -64,7 +64,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L4_win_buttons_load_their_index_after_the_fade_offer_asks_billing_and_the_end_level_loads_the_menu()
+    public void win_buttons_load_their_index_after_the_fade_offer_asks_billing_and_the_end_level_loads_the_menu()
     {
         Assert.Equal("init", WinThenTap("1", "menu"));
         Assert.Equal("2", WinThenTap("1", "continue"));
@@ -76,7 +76,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L5_water_kills_the_car_with_a_splash_and_the_dead_menu_but_not_after_the_finish()
+    public void water_kills_the_car_with_a_splash_and_the_dead_menu_but_not_after_the_finish()
     {
         Play.Level("1");
         Run(1);
@@ -111,7 +111,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L6_a_stuck_car_gets_the_replay_button_after_3_s_then_dies_unless_the_contact_ends()
+    public void a_stuck_car_gets_the_replay_button_after_3_s_then_dies_unless_the_contact_ends()
     {
         Play.Level("1");
         Find("carOrigin").SendMessage("OnCollisionStay");
@@ -136,7 +136,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L7_the_hint_hides_when_the_car_leaves_it()
+    public void the_hint_hides_when_the_car_leaves_it()
     {
         Play.Level("1");
         Find("hint").SendMessage("OnTriggerExit", Play.Stone());

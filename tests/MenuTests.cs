@@ -1,4 +1,4 @@
-// Menu and flow jobs (M1-M9 of JOBS.md), each from a fresh start on the example's scenes.
+// Menu and flow jobs, each from a fresh start on the example's scenes.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -10,7 +10,7 @@ using static Host;
 public class MenuTests
 {
     [Fact]
-    public void M1_boot_loads_the_menu_after_0_2_s()
+    public void boot_loads_the_menu_after_0_2_s()
     {
         Start();
         Run(0.19f);
@@ -20,7 +20,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_splash_fades_play_slides_in_lightning_flickers_and_only_OK_closes_the_notice()
+    public void splash_fades_play_slides_in_lightning_flickers_and_only_OK_closes_the_notice()
     {
         Start();
         Run(1);
@@ -56,7 +56,7 @@ public class MenuChoiceTests
     static readonly string[] Kept = { "spoiler", "fari_zad", "fari_pered", "wheel_black", "engine", "kreslo", "osnova", "rehotka", "car_windows" };
 
     [Fact]
-    public void M3_the_system_language_picks_menu_level_and_hint_texts()
+    public void the_system_language_picks_menu_level_and_hint_texts()
     {
         Play.Title(SystemLanguage.German);
         Assert.Equal("Spielen", Text("menu/play_button/text"));
@@ -73,7 +73,7 @@ public class MenuChoiceTests
     }
 
     [Fact]
-    public void M4_colour_buttons_repaint_the_menu_car_but_the_kept_materials_and_the_level_car_takes_it()
+    public void colour_buttons_repaint_the_menu_car_but_the_kept_materials_and_the_level_car_takes_it()
     {
         Play.Level("1");
         Assert.Equal(Color.red, Find<Renderer>("carOrigin/MeshCar/kuzov").material.color);
@@ -90,7 +90,7 @@ public class MenuChoiceTests
     }
 
     [Fact]
-    public void M5_the_first_tap_at_the_bottom_right_shows_the_rocks_once()
+    public void the_first_tap_at_the_bottom_right_shows_the_rocks_once()
     {
         Play.Title();
         var menu = Find("menu").GetComponent<mainmenu>();
@@ -103,7 +103,7 @@ public class MenuChoiceTests
     }
 
     [Fact]
-    public void M6_the_bridge_list_opens_level_i_plus_1_when_level_i_is_done()
+    public void the_bridge_list_opens_level_i_plus_1_when_level_i_is_done()
     {
         Play.Title();
         PlayerPrefs.SetInt("level1", 1);
@@ -116,7 +116,7 @@ public class MenuChoiceTests
     }
 
     [Fact]
-    public void M7_the_locked_city_asks_billing_and_stays_locked_then_opens_with_its_own_keys()
+    public void the_locked_city_asks_billing_and_stays_locked_then_opens_with_its_own_keys()
     {
         Play.Title();
         Tap("menu/play_button");
@@ -139,7 +139,7 @@ public class MenuChoiceTests
     }
 
     [Fact]
-    public void M8_a_purchase_saves_tuning_ads_and_city_and_fits_the_kit_while_unpaid_changes_nothing()
+    public void a_purchase_saves_tuning_ads_and_city_and_fits_the_kit_while_unpaid_changes_nothing()
     {
         Play.Title();
         Tap("menu/play_button");
@@ -157,7 +157,7 @@ public class MenuChoiceTests
     }
 
     [Fact]
-    public void M9_an_open_level_fades_out_and_loads_and_a_locked_one_does_nothing()
+    public void an_open_level_fades_out_and_loads_and_a_locked_one_does_nothing()
     {
         Play.Title();
         GUITexture[] levels = Buttons("levels", 14);

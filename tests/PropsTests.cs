@@ -1,4 +1,4 @@
-// Props and screen-layout jobs (P1-P3, G1-G4 of JOBS.md): ring, crush_build_window, rotator and
+// Props and screen-layout jobs: ring, crush_build_window, rotator and
 // the GUICorrection scripts and FPS counter on a level scene.
 using System.Linq;
 using UnityEngine;
@@ -11,7 +11,7 @@ public class PropsTests
         Assert.Equal((expected.x, expected.y, expected.width, expected.height), (actual.x, actual.y, actual.width, actual.height));
 
     [Fact]
-    public void P1_the_car_through_the_ring_removes_the_segment_and_shows_the_blocks()
+    public void the_car_through_the_ring_removes_the_segment_and_shows_the_blocks()
     {
         Play.Level("1");
         Find("ring").SendMessage("OnTriggerEnter", Play.Stone());
@@ -22,7 +22,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void P2_any_trigger_sounds_the_windows_and_the_car_shatters_them()
+    public void any_trigger_sounds_the_windows_and_the_car_shatters_them()
     {
         Play.Level("1");
         Find("building").SendMessage("OnTriggerEnter", Play.Stone());
@@ -35,7 +35,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void P3_the_rotator_turns_about_y_at_vec_degrees_a_second()
+    public void the_rotator_turns_about_y_at_vec_degrees_a_second()
     {
         Play.Level("1");
         Run(1);
@@ -45,7 +45,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void G1_the_win_banner_is_placed_in_screen_tenths_slides_in_with_its_close_button_asks_ads_and_slides_back()
+    public void the_win_banner_is_placed_in_screen_tenths_slides_in_with_its_close_button_asks_ads_and_slides_back()
     {
         Play.Level("1");
         Trigger("finish");
@@ -75,7 +75,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void G2_the_sized_marker_scales_takes_NewSize_and_its_pin_sits_over_the_world_point_until_its_timer()
+    public void the_sized_marker_scales_takes_NewSize_and_its_pin_sits_over_the_world_point_until_its_timer()
     {
         Play.Level("1");
         GUITexture marker = Find<GUITexture>("marker"), pin = Find<GUITexture>("marker/pin");
@@ -97,7 +97,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void G3_the_caption_is_offset_and_sized_from_the_screen_starts_hidden_and_Naezd_brings_it_in()
+    public void the_caption_is_offset_and_sized_from_the_screen_starts_hidden_and_Naezd_brings_it_in()
     {
         Play.Level("1");
         var caption = Find<GUIText>("GUI/caption");
@@ -114,7 +114,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void G4_the_fps_counter_shows_the_average_rate_and_turns_off_without_a_GUIText()
+    public void the_fps_counter_shows_the_average_rate_and_turns_off_without_a_GUIText()
     {
         Play.Level("1");
         Run(0.6f);
